@@ -171,6 +171,7 @@ public class GameEngine : MonoBehaviour {
 				checkBeamsPosition();
 				checkSawsPosition();
 				generateTrap();
+				checkTarget();
 			}
 		}		
 	}

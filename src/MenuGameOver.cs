@@ -218,6 +218,7 @@ public class MenuGameOver : MonoBehaviour
 
             if (rateGameBtn.GetComponent<Collider2D>().OverlapPoint(touchPosWorld) && btnDownNr == 7)
             {
+                PlayerPrefs.SetInt("ratebtn_clicked", 1);
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.ixlatro.towerman");
                 return;
             }

@@ -6,10 +6,10 @@ public class ShareLink : MonoBehaviour
     static string body = "";
 
 	/// <summary>
-	/// The score text joins "points" with no space, so 42 reads "42points".
+	/// The score text is followed by " points", so 42 reads "42 points".
 	/// </summary>
 	public static void shareText (string curScore) {
-        body = "I scored " + curScore + "points in #TOWERMAN ! Can you beat my score? https://play.google.com/store/apps/details?id=com.ixlatro.towerman";
+        body = "I scored " + curScore + " points in #TOWERMAN ! Can you beat my score? https://play.google.com/store/apps/details?id=com.ixlatro.towerman";
 
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 
