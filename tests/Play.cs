@@ -78,6 +78,7 @@ public abstract class Play : IDisposable
     /// <summary>Takes the colliders from the traps and saws, so that a long climb survives.</summary>
     protected static void Harmless()
     {
+        Run("wait 1");
         foreach (GameObject gameObject in Engine.objects)
         {
             if (gameObject.tag != "Untagged")
@@ -96,10 +97,16 @@ public abstract class Play : IDisposable
         }
     }
 
-    protected void Die()
+    /// <summary>Dies on a trap at the first landing, then waits until the menu's buttons have faded in.</summary>
+    protected static void Die()
     {
         Run("tap 0 5");
         Place("RightTrap0", 1.65f, 4f);
-        Run("wait 30");
+        Run("wait 40");
+    }
+
+    protected int Count(string text)
+    {
+        return log.ToString().Split(text).Length - 1;
     }
 }
