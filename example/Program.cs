@@ -134,7 +134,7 @@ public static class Program
             }
             if (sprite != null && gameObject.name.EndsWith("Btn") && (sprite.sprite != null || sprite.color.r < 1f))
             {
-                parts.Add(gameObject.name + " [" + (sprite.sprite != null ? sprite.sprite.name : "") + (sprite.color.r < 1f ? " greyed" : "") + "]");
+                parts.Add(gameObject.name + " [" + (sprite.color.r < 1f ? "greyed" : sprite.sprite.name) + "]");
             }
         }
         if (GUI.label != null)

@@ -164,7 +164,7 @@ public static class Scenes
         {
             menuShop.hatBtns[i] = Button("HatBtn" + i, -1.75f + i % 6 * 0.7f, 8f - i / 6 * 0.9f, shop.transform);
         }
-        menuShop.giftCodeBtn = Button("GiftCodeBtn", 0f, 3f, shop.transform);
+        menuShop.giftCodeBtn = Button("GiftCodeBtn", 0f, 1.2f, shop.transform);
         menuShop.giftCodeDialog = codeDialog;
         menuShop.giftCodeMsgDialog = messageDialog;
         shop.SetActive(false);
