@@ -42,13 +42,13 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; private set; }
 
-        public GameObject(string name) : this(name, null) { }
+        public GameObject(string name) : this(name, true) { }
 
-        GameObject(string name, Transform template)
+        GameObject(string name, bool withTransform)
         {
             this.name = name;
             Engine.objects.Add(this);
-            if (template == null)
+            if (withTransform)
             {
                 transform = AddComponent<Transform>();
             }
@@ -93,7 +93,7 @@ namespace UnityEngine
         /// <summary>Copies this object with its components (their fields) and children into the scene.</summary>
         internal GameObject Clone(Transform parent, string cloneName)
         {
-            GameObject copy = new GameObject(cloneName, transform);
+            GameObject copy = new GameObject(cloneName, false);
             copy.tag = tag;
             copy.layer = layer;
             copy.activeSelf = activeSelf;
@@ -156,7 +156,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Routine started = new Routine { body = routine, frame = Engine.frameCount };
-            if (started.Advance(this))
+            if (started.Advance())
             {
                 routines.Add(started);
             }
@@ -192,7 +192,7 @@ namespace UnityEngine
             return !(body.Current is WWW www) || www.isDone;
         }
 
-        internal bool Advance(MonoBehaviour owner)
+        internal bool Advance()
         {
             try
             {

@@ -193,7 +193,7 @@ namespace UnityEngine
             {
                 foreach (Routine routine in script.routines.ToArray())
                 {
-                    if (!script.gameObject.activeInHierarchy || (routine.Ready() && !routine.Advance(script)))
+                    if (!script.gameObject.activeInHierarchy || (routine.Ready() && !routine.Advance()))
                     {
                         script.routines.Remove(routine);
                     }

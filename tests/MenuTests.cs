@@ -43,10 +43,15 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void RestartByTheButtonOrTheJoystickStartButtonReloadsTheGame()
+    public void TheUpdateInfoOkButtonClosesIt()
     {
         Run("tap UpdateOkBtn");
         Assert.Null(Find("UpdateInfoDialog"));
+    }
+
+    [Fact]
+    public void RestartByTheButtonOrTheJoystickStartButtonReloadsTheGame()
+    {
         Die();
         Run("tap RestartBtn");
         Assert.Null(Find("MenuGameOver"));
