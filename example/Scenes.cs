@@ -73,7 +73,7 @@ public static class Scenes
         gameEngine.scoreObj = score.gameObject;
         gameEngine.cameraController = camera.AddComponent<CameraController>();
         gameEngine.cameraController.score = score.gameObject;
-        Make("Tip", 0f, 6f, null).AddComponent<Fade>().gameObject.AddComponent<SpriteRenderer>();
+        Faded(Make("Tip", 0f, 6f, null)).AddComponent<SpriteRenderer>();
         gameEngine.tapToResume = Text("TapToResume", 0f, 6f, "TAP TO RESUME", null).gameObject;
         gameEngine.tapToResume.SetActive(false);
 
@@ -182,12 +182,13 @@ public static class Scenes
         menuGameOver.shareTextBtn = Faded(Button("ShareBtn", 2.28f, 4.5f, menu.transform));
         menuGameOver.rateGameBtn = Faded(Button("RateBtn", 2.28f, 3.5f, menu.transform));
         menuGameOver.gotoDesc = Text("gotoDesc", 0f, 7.5f, "", menu.transform);
+        Faded(menuGameOver.gotoDesc.gameObject);
         menuGameOver.gameOverArrow = Faded(Make("gameOverArrow", 0f, 7f, menu.transform));
         menuGameOver.gameOverArrow.AddComponent<SpriteRenderer>();
-        Text("menuScore", -1f, 5.5f, "", menu.transform);
-        Text("menuBest", -1f, 4.5f, "", menu.transform);
-        Text("menuTotal", -1f, 3.5f, "", menu.transform);
-        Text("newBestScore", 0.5f, 4.5f, "NEW BEST", menu.transform).gameObject.SetActive(false);
+        Faded(Text("menuScore", -1f, 5.5f, "", menu.transform).gameObject);
+        Faded(Text("menuBest", -1f, 4.5f, "", menu.transform).gameObject);
+        Faded(Text("menuTotal", -1f, 3.5f, "", menu.transform).gameObject);
+        Faded(Text("newBestScore", 0.5f, 4.5f, "NEW BEST", menu.transform).gameObject).SetActive(false);
         menuGameOver.menuShop = shop;
         menuGameOver.exitGameDialog = exitDialog;
         menuGameOver.closeFadeBackground = closeFade;
@@ -245,7 +246,7 @@ public static class Scenes
 
     static TextMesh Text(string name, float x, float y, string text, Transform parent)
     {
-        GameObject gameObject = Faded(Make(name, x, y, parent));
+        GameObject gameObject = Make(name, x, y, parent);
         gameObject.AddComponent<Renderer>();
         TextMesh textMesh = gameObject.AddComponent<TextMesh>();
         textMesh.text = text;

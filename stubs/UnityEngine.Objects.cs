@@ -10,17 +10,16 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)(Object)((GameObject)(Object)original).Clone(null, original.name + "(Clone)");
+            return original.Clone(null, original.name + "(Clone)");
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            T copy = Instantiate(original);
-            GameObject gameObject = (GameObject)(Object)copy;
-            gameObject.transform.position = position;
-            gameObject.transform.rotation = rotation;
+            GameObject copy = Instantiate(original);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             return copy;
         }
 
