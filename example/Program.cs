@@ -1,5 +1,5 @@
 // The start: runs the game's frames, 1/60 s each, paced in real time, feeds the commands typed one a
-// line, and prints after each what the screen shows.
+// line, and prints after each what the screen shows. Two arguments give the screen's width and height.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,15 +11,19 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    // Menus, dialogs and help pages whose opening the status line tells.
-    static readonly string[] panels = { "UpdateInfoDialog", "MenuGameOver", "MenuShop", "ExitGameDialog", "GiftCodeDialog", "GiftCodeMSG", "TapToResume", "HelpPage1", "HelpPage2", "HelpPage3" };
+    // Menus, dialogs, help pages and the tip, whose showing the status line tells.
+    static readonly string[] panels = { "Tip", "UpdateInfoDialog", "MenuGameOver", "MenuShop", "ExitGameDialog", "GiftCodeDialog", "GiftCodeMSG", "TapToResume", "HelpPage1", "HelpPage2", "HelpPage3" };
     // Tests step frames without waiting.
     static Stopwatch clock;
     static int frames;
 
-    public static void Main()
+    public static void Main(string[] args)
     {
-        clock = Stopwatch.StartNew();
+        if (args.Length == 2)
+        {
+            Screen.width = int.Parse(args[0]);
+            Screen.height = int.Parse(args[1]);
+        }
         Scenes.Start();
         Console.WriteLine(Status());
         string line;
@@ -27,6 +31,9 @@ public static class Program
         {
             if (line.Trim().Length > 0)
             {
+                // Each command is paced from its own start, so the time spent typing is not caught up.
+                clock = Stopwatch.StartNew();
+                frames = 0;
                 Run(line);
                 Console.WriteLine(Status());
             }
@@ -35,12 +42,15 @@ public static class Program
     }
 
     /// <summary>
-    /// Runs one command: tap NAME, tap X Y, hold N, key NAME, type TEXT or wait N.
+    /// Runs one command: tap NAME, tap X Y, hold N, key NAME, key NAME N, type TEXT or wait N; one
+    /// that can't be read prints the usage line.
     /// </summary>
     public static void Run(string command)
     {
         string[] words = command.Trim().Split(' ', 2);
         string argument = words.Length > 1 ? words[1] : "";
+        string[] arguments = argument.Split(' ');
+        int count = 1;
         switch (words[0])
         {
             case "tap":
@@ -50,14 +60,13 @@ public static class Program
                     Frames(1, false, null);
                 }
                 break;
-            case "hold":
+            case "hold" when int.TryParse(argument, out count):
                 Input.mousePosition = new Vector3(0f, 5f, 0f);
-                Frames(int.Parse(argument), true, null);
+                Frames(count, true, null);
                 Frames(1, false, null);
                 break;
-            case "key":
-                KeyCode key = Enum.Parse<KeyCode>(argument);
-                Frames(1, false, key);
+            case "key" when Enum.TryParse(arguments[0], out KeyCode key) && (arguments.Length == 1 || int.TryParse(arguments[1], out count)):
+                Frames(count, false, key);
                 Frames(1, false, null);
                 break;
             case "type":
@@ -69,11 +78,11 @@ public static class Program
                     }
                 }
                 break;
-            case "wait":
-                Frames(int.Parse(argument), false, null);
+            case "wait" when int.TryParse(argument, out count):
+                Frames(count, false, null);
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, tap X Y, hold N, key NAME, type TEXT, wait N");
+                Console.WriteLine("commands: tap NAME, tap X Y, hold N, key NAME, key NAME N, type TEXT, wait N");
                 break;
         }
     }
@@ -116,7 +125,7 @@ public static class Program
         }
     }
 
-    /// <summary>What the screen shows: the scene, the texts, the GUI label, what is open, and where things are.</summary>
+    /// <summary>What the screen shows: the scene, the texts, the sprites, the GUI label, what is open, and where things are.</summary>
     public static string Status()
     {
         List<string> parts = new List<string> { SceneManager.GetActiveScene().name };
@@ -132,7 +141,7 @@ public static class Program
             {
                 parts.Add(gameObject.name + ": " + text.text.Replace("\n", " "));
             }
-            if (sprite != null && gameObject.name.EndsWith("Btn") && (sprite.sprite != null || sprite.color.r < 1f))
+            if (sprite != null && gameObject.name.Contains("Btn") && (sprite.sprite != null || sprite.color.r < 1f))
             {
                 parts.Add(gameObject.name + " [" + (sprite.color.r < 1f ? "greyed" : sprite.sprite.name) + "]");
             }
@@ -154,9 +163,9 @@ public static class Program
         GameObject hat = GameObject.Find("Hat");
         if (player != null)
         {
-            parts.Add("Player " + (Vector2)player.transform.position);
-            parts.Add("Hat " + (hat.GetComponent<Hat>().isOnHead() ? "on head" : "off at " + (Vector2)hat.transform.position));
-            parts.Add("Camera " + (Vector2)Camera.main.transform.position);
+            parts.Add("Player " + (Vector2)player.transform.position + (player.transform.localScale.x > 0f ? " right" : " left"));
+            parts.Add("Hat [" + hat.GetComponent<SpriteRenderer>().sprite?.name + "] " + (hat.GetComponent<Hat>().isOnHead() ? "on head" : "off at " + (Vector2)hat.transform.position));
+            parts.Add("Camera " + (Vector2)Camera.main.transform.position + " size " + Camera.main.orthographicSize);
             List<string> hazards = new List<string>();
             foreach (GameObject gameObject in Engine.objects)
             {

@@ -9,11 +9,12 @@ public static class Scenes
     // The update-info message is shown on the first load of "Game" in a run only.
     static bool updateInfoShown;
 
-    /// <summary>Loads "Game" as the app starts.</summary>
+    /// <summary>Loads "Game" as the app starts, and runs its first frame.</summary>
     public static void Start()
     {
         SceneManager.build = Build;
         SceneManager.LoadScene("Game");
+        Engine.Step();
         Engine.Step();
     }
 
@@ -134,6 +135,9 @@ public static class Scenes
             hat.hats[i] = new Sprite { name = "hat" + i };
         }
 
+        // A menu is made before the dialogs it opens, as the frame runs the objects in this order.
+        GameObject menu = Make("MenuGameOver", 0f, 0f, null);
+        GameObject shop = Make("MenuShop", 0f, 0f, null);
         GameObject exitDialog = Make("ExitGameDialog", 0f, 0f, null);
         ExitGameDialog exitGameDialog = exitDialog.AddComponent<ExitGameDialog>();
         exitGameDialog.yesBtn = Button("YesBtn", -0.8f, 4.31f, exitDialog.transform);
@@ -157,7 +161,6 @@ public static class Scenes
         messageDialog.SetActive(false);
         codeDialog.SetActive(false);
 
-        GameObject shop = Make("MenuShop", 0f, 0f, null);
         MenuShop menuShop = shop.AddComponent<MenuShop>();
         menuShop.hatBtns = new GameObject[24];
         for (int i = 0; i < menuShop.hatBtns.Length; i++)
@@ -171,7 +174,6 @@ public static class Scenes
         gameEngine.menuShop = shop;
 
         // Every child of the game-over menu fades in with it.
-        GameObject menu = Make("MenuGameOver", 0f, 0f, null);
         MenuGameOver menuGameOver = menu.AddComponent<MenuGameOver>();
         menuGameOver.restartBtn = Faded(Button("RestartBtn", -0.8f, 1.92f, menu.transform));
         menuGameOver.shopBtn = Faded(Button("ShopBtn", 0.8f, 1.92f, menu.transform));

@@ -48,7 +48,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return !keysHeld.Contains(key) && lastKeysHeld.Contains(key); }
     }
 
-    /// <summary>A portrait phone.</summary>
+    /// <summary>A portrait phone, unless the host gives another size.</summary>
     public static class Screen
     {
         public static int width = 1080;

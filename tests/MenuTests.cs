@@ -189,8 +189,12 @@ public class MenuTests : Play
         Assert.Null(Find("ExitGameDialog"));
         Assert.Equal(1f, Time.timeScale);
 
+        // Over the menu, a second Escape closes the dialog and the menu stays.
         Application.platform = RuntimePlatform.LinuxPlayer;
         Die();
+        Run("key Escape", "key Escape");
+        Assert.Null(Find("ExitGameDialog"));
+        Assert.NotNull(Find("MenuGameOver"));
         Run("key Escape");
         Assert.NotNull(Find("ExitGameDialog"));
         Run("tap YesBtn");
@@ -219,7 +223,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void TheShopOpensTheGiftCodeDialogAndWaitsWhileItIsOpen()
+    public void TheShopOpensTheGiftCodeDialogWaitsWhileItIsOpenAndEscapeClosesIt()
     {
         Die();
         Run("tap ShopBtn", "tap GiftCodeBtn");
@@ -227,6 +231,9 @@ public class MenuTests : Play
         Run("tap HatBtn1");
         Assert.NotNull(Find("MenuShop"));
         Assert.Equal(-1, PlayerPrefs.GetInt("SelectedHat", -1));
+        Run("key Escape");
+        Assert.Null(Find("GiftCodeDialog"));
+        Assert.NotNull(Find("MenuShop"));
     }
 
     [Fact]
