@@ -111,6 +111,11 @@ public class GameEngine : MonoBehaviour {
 		poolManager.CreatePool(leftTrapPrefab, 10);
 		poolManager.CreatePool(rightTrapPrefab, 10);
 
+		// A player who signed in once is signed in again at start.
+		if (PlayerPrefs.GetInt("PLAYER_CONNECT_TO_GOOGLE", 0) == 1) {
+			SocialUtils.startAuthenticate();
+		}
+
 		countOfHatOnStart = Hat.getCountOfUnlocedHat();
 
 		distanceBetweenBeams = l2Beam.transform.position.y - l1Beam.transform.position.y;

@@ -322,7 +322,8 @@ public class MenuGameOver : MonoBehaviour
         }
 
         // The best score is read before the loop. The newBestScore child is activated and the
-        // value saved only when this score beats it.
+        // value saved only when this score beats it; otherwise the child is turned off, as the
+        // menu is shown again without a reload after a continue.
         int bestScore = PlayerPrefs.GetInt("BestScore",0);
 
         GameObject.Find("Score").SetActive(false);
@@ -338,6 +339,10 @@ public class MenuGameOver : MonoBehaviour
                     bestScore = score;
                     child.gameObject.SetActive(true);                
                     PlayerPrefs.SetInt("BestScore", bestScore);
+                }
+                else if (child.name == "newBestScore")
+                {
+                    child.gameObject.SetActive(false);
                 }
         }
         

@@ -23,6 +23,14 @@ public class MenuShop : MonoBehaviour
     void Start()
     {
         soundSource = GameObject.Find("SoundSource").GetComponent<SoundSource>();
+        // Locked hats are greyed, as the game-over menu greys a used continue button.
+        for (int i = 0; i < hatBtns.Length; i++)
+        {
+            if (!isHatUnlocked(i))
+            {
+                hatBtns[i].GetComponent<SpriteRenderer>().color = new Color(0.68f, 0.68f, 0.68f, 1);
+            }
+        }
     }
 
     void Update()

@@ -96,9 +96,11 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void WatchingAnAdContinuesTheRunOnce()
+    public void WatchingAnAdContinuesTheRunOnceAndALowerScoreThenShowsNoNewBest()
     {
+        Get<TextMesh>("Score").text = "42m";
         Die();
+        Assert.NotNull(Find("newBestScore"));
         Run("tap ContinueBtn", "wait 1");
         Assert.Equal(1, Count("Rewarded video shown"));
         Assert.Null(Find("MenuGameOver"));
@@ -116,6 +118,8 @@ public class MenuTests : Play
         Run("tap 0 5", "wait 40");
         Assert.NotNull(Find("MenuGameOver"));
         Assert.Equal(0.68f, Get<SpriteRenderer>("ContinueBtn").color.r);
+        Assert.Equal("42", Get<TextMesh>("menuBest").text);
+        Assert.Null(Find("newBestScore"));
         Run("tap ContinueBtn", "wait 1");
         Assert.Equal(1, Count("Rewarded video shown"));
     }
@@ -138,6 +142,18 @@ public class MenuTests : Play
         Assert.Contains("Leaderboard CgkI06W8u5gYEAIQAQ: 120", log.ToString());
         Assert.Contains("Leaderboard CgkI06W8u5gYEAIQCg: 900", log.ToString());
         Assert.Contains("Leaderboard CgkI06W8u5gYEAIQGQ: 50", log.ToString());
+    }
+
+    [Fact]
+    public void APlayerWhoSignedInOnceIsSignedInAtStartAndAGameOverReportsTheScore()
+    {
+        PlayerPrefs.SetInt("PLAYER_CONNECT_TO_GOOGLE", 1);
+        Application.LoadLevel("Game");
+        Run("wait 2");
+        Assert.Contains("ProcessAuthentication: True", log.ToString());
+        Get<TextMesh>("Score").text = "42m";
+        Die();
+        Assert.Equal(42, PlayerPrefs.GetInt("bestScoreSaved", 0));
     }
 
     [Fact]
@@ -203,12 +219,17 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void TheShopRefusesALockedHatWinsHat23ByAnAdAndSelectsHat0()
+    public void TheShopGreysAndRefusesALockedHatWinsHat23ByAnAdAndSelectsHat0()
     {
+        PlayerPrefs.SetInt("westwood_unlock", 1);
         Die();
         Run("tap ShopBtn");
         Assert.Null(Find("MenuGameOver"));
         Run("tap HatBtn5");
+        Assert.Equal(0.68f, Get<SpriteRenderer>("HatBtn5").color.r);
+        Assert.Equal(0.68f, Get<SpriteRenderer>("HatBtn23").color.r);
+        Assert.Equal(1f, Get<SpriteRenderer>("HatBtn1").color.r);
+        Assert.Equal(1f, Get<SpriteRenderer>("HatBtn2").color.r);
         Assert.NotNull(Find("MenuShop"));
         Assert.Equal(-1, PlayerPrefs.GetInt("SelectedHat", -1));
 
