@@ -241,7 +241,7 @@ public class Hat : MonoBehaviour
         {
             if (hatOnHead)
             {
-                scoreWithHat = int.Parse(GameObject.Find("Score").GetComponent<TextMesh>().text.Replace("m", ""));
+                scoreWithHat = int.Parse(scoreTextMesh.text.Replace("m", ""));
             }
 
             hatOnHead = false;

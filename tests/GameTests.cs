@@ -109,6 +109,22 @@ public class GameTests : Play
     }
 
     [Fact]
+    public void AHatPutBackOnWhileTouchingASawAfterTheMenuOpensIsKnockedOffAgain()
+    {
+        Die();
+        // The dead player is held still, so that the hat goes back on while it touches the saw.
+        Get<Rigidbody2D>("Player").isKinematic = true;
+        Vector3 head = Find("HatPoint").transform.position;
+        Place("Saw1", head.x, head.y);
+        Place("Hat", head.x, head.y);
+        Run("wait 1");
+        Get<Hat>("Hat").setOnHead(true);
+        Run("wait 1");
+        Assert.False(Get<Hat>("Hat").isOnHead());
+        Assert.DoesNotContain("Error", log.ToString());
+    }
+
+    [Fact]
     public void AFirstClimbPast100UnlocksWestwoodAndTheShopButtonShowsANewHat()
     {
         Harmless();
