@@ -21,8 +21,10 @@ public class AdMobAds : MonoBehaviour{
 
         rewardBasedVideo = RewardBasedVideoAd.Instance;
 
-        // Subscribing happens once per Start; a second instance in a scene would add the handlers
-        // twice and grant the reward twice.
+        // The handlers are removed before they are added, so a scene reload or a second instance
+        // subscribes them once and the reward is granted once.
+        rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
 

@@ -21,6 +21,7 @@ public class ExitGameDialog : MonoBehaviour {
 		}
 
 		if(Input.GetMouseButtonDown(0)){
+			btnDownNr = -1;
 			Vector2 touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
 			if (yesBtn.GetComponent<Collider2D>().OverlapPoint(touchPoint)) {

@@ -37,6 +37,7 @@ public class GiftCodeDialog : MonoBehaviour {
         }
 
         if (Input.GetMouseButtonDown(0)) {
+            btnDownNr = -1;
             Vector2 touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             if (button.GetComponent<Collider2D>().OverlapPoint(touchPoint)) {
@@ -106,6 +107,7 @@ public class GiftCodeDialog : MonoBehaviour {
             gameObject.SetActive(false);
             giftCodeMsgDialog.SetActive(true);
         }
+        hs_post.Dispose();
     }
 
 

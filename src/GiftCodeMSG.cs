@@ -18,6 +18,7 @@ public class GiftCodeMSG : MonoBehaviour {
     void Update() {
 
         if (Input.GetMouseButtonDown(0)) {
+            btnDownNr = -1;
             Vector2 touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             if (button.GetComponent<Collider2D>().OverlapPoint(touchPoint)) {

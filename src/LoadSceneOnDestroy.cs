@@ -6,9 +6,14 @@ public class LoadSceneOnDestroy : MonoBehaviour {
     public GameObject  activeObject;
 
     /// <summary>
-    /// The scene also loads when this object is destroyed because its own scene is unloading.
+    /// The scene does not load when this object is destroyed because its own scene is unloading
+    /// or the application quits, so the scene change asked for stands.
     /// </summary>
     void OnDestroy(){
+       if(!gameObject.scene.isLoaded)
+       {
+           return;
+       }
        if(activeObject != null)
        {
            activeObject.SetActive(true);

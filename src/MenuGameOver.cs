@@ -9,8 +9,8 @@ public class MenuGameOver : MonoBehaviour
 {
     /// <summary>
     /// Index of the button pressed on the last mouse-down. A release acts only if it lands on that
-    /// same button, so dragging from one button onto another does nothing. It is -1 until the first
-    /// press.
+    /// same button, so dragging from one button onto another does nothing. It is -1 when the last
+    /// mouse-down hit no button.
     /// </summary>
     private int btnDownNr = -1;
 
@@ -77,6 +77,7 @@ public class MenuGameOver : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
+            btnDownNr = -1;
             // World-space point that is hit-tested against each button's 2D collider.
             Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
             //Check touching the btn

@@ -34,6 +34,7 @@ public class MenuHelp : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
+            btnDownNr = -1;
             Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
             //Check touching the btn
             if (gameObject.GetComponent<Collider2D>().OverlapPoint(touchPosWorld))

@@ -98,7 +98,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET of its address; the usual http_proxy setting applies.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         Task<(string, string)> request;
 
@@ -127,6 +127,11 @@ namespace UnityEngine
         public bool isDone { get { return request.IsCompleted; } }
         public string text { get { return request.Result.Item1; } }
         public string error { get { return request.Result.Item2; } }
+
+        public void Dispose()
+        {
+            request.Dispose();
+        }
 
         public static string EscapeURL(string s)
         {

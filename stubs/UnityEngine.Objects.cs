@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -40,6 +41,7 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; private set; }
+        public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
         public GameObject(string name) : this(name, true) { }
 

@@ -226,6 +226,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends OnDestroy to the scripts of the active objects, as their scene unloads, and drops the objects.</summary>
+        internal static void Unload()
+        {
+            foreach (MonoBehaviour script in Scripts().FindAll(s => s.gameObject.activeInHierarchy))
+            {
+                Send(script, "OnDestroy");
+            }
+            objects.Clear();
+        }
+
         static bool Runs(MonoBehaviour script)
         {
             return script.enabled && script.gameObject.activeInHierarchy && objects.Contains(script.gameObject);
@@ -293,9 +303,10 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
+        public bool isLoaded;
     }
 
-    /// <summary>A scene is loaded at the end of the frame: the old scene's objects are dropped without messages and the host builds the new one.</summary>
+    /// <summary>A scene is loaded at the end of the frame: the old scene unloads, its active objects' scripts get OnDestroy, and the host builds the new one.</summary>
     public static class SceneManager
     {
         public static Action<string> build;
@@ -309,7 +320,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { name = loaded };
+            return new Scene { name = loaded, isLoaded = loaded != null };
         }
 
         internal static void LoadPending()
@@ -318,9 +329,11 @@ namespace UnityEngine.SceneManagement
             {
                 return;
             }
-            loaded = pending;
+            string next = pending;
             pending = null;
-            Engine.objects.Clear();
+            loaded = null;
+            Engine.Unload();
+            loaded = next;
             build(loaded);
         }
     }

@@ -167,8 +167,10 @@ public class MenuTests : Play
         Assert.NotNull(Find("HelpPage2"));
         Run("tap HelpNextBtn");
         Assert.NotNull(Find("HelpPage3"));
-        Run("tap HelpNextBtn");
+        Run("tap HelpNextBtn", "wait 2");
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        // Loaded once: the game's fade screen is still fading in.
+        Assert.NotNull(Find("StartFadeBackground"));
         Assert.Equal(1, PlayerPrefs.GetInt("PLAYER_SEEN_FIRST_HELP", 0));
     }
 
