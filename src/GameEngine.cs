@@ -411,7 +411,7 @@ public class GameEngine : MonoBehaviour {
 	private void checkTarget() {
 		if (over100 == false && currentHeight > 100) {
 			over100 = true;
-			value = (int)PlayerPrefs.GetInt("over100", 0) + 1;
+			value = PlayerPrefs.GetInt("over100", 0) + 1;
 			PlayerPrefs.SetInt("over100", value);
 			if (value == 1)
 				unlockHat("westwood");
@@ -421,7 +421,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over100Hat == false && currentHeight > 100 && hatOnHead == true) {
 			over100Hat = true;
-			value = (int)PlayerPrefs.GetInt("over100Hat", 0) + 1;
+			value = PlayerPrefs.GetInt("over100Hat", 0) + 1;
 			PlayerPrefs.SetInt("over100Hat", value);
 			if (value == 2)
 				unlockHat("roboman");
@@ -429,7 +429,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over150 == false && currentHeight > 150) {
 			over150 = true;
-			value = (int)PlayerPrefs.GetInt("over150", 0) + 1;
+			value = PlayerPrefs.GetInt("over150", 0) + 1;
 			PlayerPrefs.SetInt("over150", value);
 			if (value == 2)
 				unlockHat("guess_who");
@@ -437,7 +437,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over150Hat == false && currentHeight > 150 && hatOnHead == true) {
 			over150Hat = true;
-			value = (int)PlayerPrefs.GetInt("over150Hat", 0) + 1;
+			value = PlayerPrefs.GetInt("over150Hat", 0) + 1;
 			PlayerPrefs.SetInt("over150Hat", value);
 			if (value == 2)
 				unlockHat("diver");
@@ -445,7 +445,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over200 == false && currentHeight > 200) {
 			over200 = true;
-			value = (int)PlayerPrefs.GetInt("over200", 0) + 1;
+			value = PlayerPrefs.GetInt("over200", 0) + 1;
 			PlayerPrefs.SetInt("over200", value);
 			if (value == 2)
 				unlockHat("sheriff");
@@ -453,7 +453,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over200Hat == false && currentHeight > 200 && hatOnHead == true) {
 			over200Hat = true;
-			value = (int)PlayerPrefs.GetInt("over200Hat", 0) + 1;
+			value = PlayerPrefs.GetInt("over200Hat", 0) + 1;
 			PlayerPrefs.SetInt("over200Hat", PlayerPrefs.GetInt("over200Hat", 0) + 1);
 			if (value == 2)
 				unlockHat("plumber");
@@ -461,7 +461,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over300 == false && currentHeight > 300) {
 			over300 = true;
-			value = (int)PlayerPrefs.GetInt("over300", 0) + 1;
+			value = PlayerPrefs.GetInt("over300", 0) + 1;
 			PlayerPrefs.SetInt("over300", value);
 			if (value == 1)
 				unlockHat("commando");
@@ -471,7 +471,7 @@ public class GameEngine : MonoBehaviour {
 
 		if (over300Hat == false && currentHeight > 300 && hatOnHead == true) {
 			over300Hat = true;
-			value = (int)PlayerPrefs.GetInt("over300Hat", 0) + 1;
+			value = PlayerPrefs.GetInt("over300Hat", 0) + 1;
 			PlayerPrefs.SetInt("over300Hat", value);
 			if (value == 2)
 				unlockHat("grandpa");

@@ -79,7 +79,7 @@ public class MenuGameOver : MonoBehaviour
         {
             btnDownNr = -1;
             // World-space point that is hit-tested against each button's 2D collider.
-            Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             //Check touching the btn
             if (restartBtn.GetComponent<Collider2D>().OverlapPoint(touchPosWorld))
             {
@@ -141,7 +141,7 @@ public class MenuGameOver : MonoBehaviour
         {
             // Every button returns to its rest position on any release, before the hit test, so a
             // press that ends off its button still pops back.
-            Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             //Check touching the btn
             restartBtn.transform.position = new Vector3(restartBtn.transform.position.x, 1.92f, restartBtn.transform.position.z);
             shopBtn.transform.position = new Vector3(shopBtn.transform.position.x, 1.92f, shopBtn.transform.position.z);

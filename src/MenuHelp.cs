@@ -35,7 +35,7 @@ public class MenuHelp : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             btnDownNr = -1;
-            Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             //Check touching the btn
             if (gameObject.GetComponent<Collider2D>().OverlapPoint(touchPosWorld))
             {
@@ -47,7 +47,7 @@ public class MenuHelp : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             //Check touching the btn
             gameObject.transform.position = new Vector3(gameObject.transform.position.x, 1.6f, gameObject.transform.position.z);
             if (gameObject.GetComponent<Collider2D>().OverlapPoint(touchPosWorld) && btnDownNr == 0)

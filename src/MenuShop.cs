@@ -46,13 +46,13 @@ public class MenuShop : MonoBehaviour
         }
         if (Input.GetMouseButtonDown(0))
         {
-            Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             btnDownNr = getTouchedBtn(touchPosWorld);
         }
 
         if (Input.GetMouseButtonUp(0))
         {
-            Vector2 touchPosWorld = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 touchPosWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             int btnUpNr = getTouchedBtn(touchPosWorld);
             if (btnUpNr == -1 || btnUpNr != btnDownNr)
             {

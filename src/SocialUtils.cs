@@ -273,7 +273,7 @@ public class GooglePlayGamesUtils : MonoBehaviour
         {
             var lb = PlayGamesPlatform.Instance.CreateLeaderboard();
             lb.id = id;
-            lb.SetUserFilter(new[] {(string)Social.localUser.id});
+            lb.SetUserFilter(new[] {Social.localUser.id});
             lb.timeScope = TimeScope.AllTime;
 
             lb.LoadScores(ok => {
