@@ -106,8 +106,8 @@ public class GamePlayer : MonoBehaviour
 				coll.gameObject.GetComponent<Animator> ().SetBool ("withBlood", true);
 			}
 
-			Vector2 size = coll.contacts [0].point;
-			blood = (GameObject)Instantiate (bloodExplosionPrefab, new Vector3 (size [0], size [1], -3f), Quaternion.identity);
+			Vector2 contactPoint = coll.contacts [0].point;
+			blood = Instantiate (bloodExplosionPrefab, new Vector3 (contactPoint.x, contactPoint.y, -3f), Quaternion.identity);
 			blood.name = "blood";
 			gameEngine.die (coll.gameObject.tag);
 		}
@@ -141,8 +141,8 @@ public class GamePlayer : MonoBehaviour
 				coll.gameObject.GetComponent<Animator> ().SetBool ("withBlood", true);
 			}
 
-			Vector2 size = coll.contacts [0].point;
-			blood = (GameObject)Instantiate (bloodExplosionPrefab, new Vector3 (size [0], size [1], -3f), Quaternion.identity);
+			Vector2 contactPoint = coll.contacts [0].point;
+			blood = Instantiate (bloodExplosionPrefab, new Vector3 (contactPoint.x, contactPoint.y, -3f), Quaternion.identity);
 			blood.name = "blood";
 			gameEngine.die (coll.gameObject.tag);
 		}
